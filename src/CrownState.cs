@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour states for the Crown enemy.
+/// </summary>
+public enum CrownState{
+    Shooting,
+    Summon,
+    Explosion,
+    Shield
+}

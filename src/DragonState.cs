@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour states for the Dragon enemy.
+/// </summary>
+enum DragonState{
+    Shooting,
+    Breath,
+    Smash,
+    Crystals
+}

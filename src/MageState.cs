@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour states for the Mage enemy.
+/// </summary>
+enum MageState{
+    Shooting,
+    Meteor,
+    Tornado,
+    Teleporting
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class ObjectivePointer : MonoBehaviour
+{
+    public Transform objective;
+
+    /// <summary>
+    /// Points at the TerrainEvents object and looks it up again if that object is destroyed.
+    /// </summary>
+    private void OnEnable()
+    {
+        objective = FindObjectOfType<TerrainEvents>().gameObject.transform;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (objective != null)
+        {
+            transform.LookAt(objective);
+        }
+        else
+        {
+            objective = FindObjectOfType<TerrainEvents>().gameObject.transform;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Each value matches one selectable vehicle in PlayerSelection.
+/// </summary>
+public enum SpecialType
+{
+    Explosive,
+    Line,
+    Shield
+}
