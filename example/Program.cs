@@ -38,12 +38,12 @@ public static class Program
 
         EventsManager events = Object.FindObjectOfType<EventsManager>();
         HashSet<BaseEnemy> alive = new HashSet<BaseEnemy>(ReferenceEqualityComparer.Instance);
-        int enemiesDown = 0, powerUps = 0;
+        int kills = 0, powerUps = 0;
         string outcome = "time up";
         for (int frame = 0; Time.time < seconds && frame < 100000 && Engine.Frame(); frame++)
         {
             Player player = Object.FindObjectOfType<Player>();
-            enemiesDown += alive.Count(e => e == null);
+            kills += alive.Count(e => e == null);
             alive.RemoveWhere(e => e == null);
             alive.UnionWith(Object.FindObjectsOfType<BaseEnemy>());
             if (Engine.Find("WinScreen").activeSelf)
@@ -75,7 +75,7 @@ public static class Program
 
         Player end = Object.FindObjectOfType<Player>();
         Console.WriteLine($"Outcome: {outcome} after {Time.time:F1} s of game time");
-        Console.WriteLine($"Enemies down: {enemiesDown}");
+        Console.WriteLine($"Kills: {kills}");
         Console.WriteLine($"Events won: {events.eventsCount}");
         Console.WriteLine($"Health: {end.health} of {end.maxHealth}");
         Console.WriteLine($"Power-ups taken: {powerUps} (guns {end.gunNumb}, speed {end.moveSpeed:F2}, piercing {end.piercingBullet})");

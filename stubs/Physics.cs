@@ -16,10 +16,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public Vector3 center;
 
         internal virtual float Radius => 0.5f;
-        internal Vector3 WorldCenter => transform.position + transform.rotation * center;
     }
 
     public class SphereCollider : Collider
@@ -28,7 +26,7 @@ namespace UnityEngine
         internal override float Radius => radius;
     }
 
-    /// <summary>Taken as the sphere around its centre that reaches its largest half side.</summary>
+    /// <summary>Taken as the sphere around its position that reaches its largest half side.</summary>
     public class BoxCollider : Collider
     {
         public Vector3 size = new Vector3(1, 1, 1);
@@ -38,8 +36,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
-        public Transform transform => gameObject.transform;
     }
 
     public static class Physics
@@ -52,7 +48,7 @@ namespace UnityEngine
             Engine.ActiveObjects().SelectMany(go => go.components.OfType<Collider>()).ToArray();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) =>
-            Colliders().Where(c => Vector3.Distance(c.WorldCenter, position) <= radius + c.Radius).ToArray();
+            Colliders().Where(c => Vector3.Distance(c.transform.position, position) <= radius + c.Radius).ToArray();
 
         /// <summary>Moves every non-kinematic body by its velocity, then sends Enter, Stay and Exit messages
         /// (triggers when either collider is one, collisions otherwise) to both objects of each pair.</summary>
@@ -71,7 +67,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if (Engine.Root(a) == Engine.Root(b)) continue;
-                    if (Vector3.Distance(a.WorldCenter, b.WorldCenter) <= a.Radius + b.Radius) now.Add((a, b));
+                    if (Vector3.Distance(a.transform.position, b.transform.position) <= a.Radius + b.Radius) now.Add((a, b));
                 }
             }
             HashSet<(Collider, Collider)> before = touching;
@@ -99,7 +95,7 @@ namespace UnityEngine
         static void Deliver(GameObject go, string message, Collider other)
         {
             object argument = message == "OnCollisionEnter"
-                ? new Collision { gameObject = other.gameObject, collider = other }
+                ? new Collision { gameObject = other.gameObject }
                 : other;
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
                 Engine.Send(b, message, argument);
