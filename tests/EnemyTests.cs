@@ -68,6 +68,8 @@ public class EnemyTests
 
         area = PrepareAndEnter(player, events);
         Assert.True(events.isEventing);
+        for (int i = 0; i < 6; i++) Kill(false);
+        Assert.False(events.eventPrep);
         player.transform.position = -area.transform.position;
         Engine.Frame();
         Assert.False(events.isEventing);

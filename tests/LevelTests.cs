@@ -203,4 +203,18 @@ public class LevelTests
         Assert.False(PlayerStats.instance.transferStats);
         Assert.Equal("music0", AudioController.instance.bgAudioSource.clip.name);
     }
+
+    [Fact]
+    public void BulletsHurtOnlyCharactersWithTheirTargetTag()
+    {
+        Player player = Level();
+        BaseEnemy enemy = World.Spawn<BaseEnemy>(new Vector3(0, 0, 30));
+        Engine.Frame();
+        enemy.myRB.isKinematic = true;
+        Object.Instantiate(World.Get<GameObject>(enemy, "bulletPrefab"), enemy.transform.position, Quaternion.identity);
+        Object.Instantiate(World.Get<GameObject>(player, "bulletPrefab"), player.transform.position, Quaternion.identity);
+        Engine.Frame();
+        Assert.Equal((player.maxHealth, enemy.maxHealth), (player.health, enemy.health));
+        Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Length);
+    }
 }
