@@ -86,15 +86,15 @@ public class EnemySpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Fires only when enemies are at or below minEnemies. The &lt;= loop spawns waveSize +
-    /// eventsCount + 1 enemies, for example 6 when waveSize is 5 and no events have run.
+    /// Fires only when enemies are at or below minEnemies. The loop spawns waveSize +
+    /// eventsCount enemies, for example 5 when waveSize is 5 and no events have run.
     /// </summary>
     void SpawnWave(int waveSize)
     {
         if(GetEnemiesAmount() <= minEnemies)
         {
             contador = 0;
-            while (contador <= waveSize + eventsManager.eventsCount)
+            while (contador < waveSize + eventsManager.eventsCount)
             {
                 do
                 {

@@ -118,9 +118,9 @@ public class EnemyTests
         events.eventPrep = false;
         World.Find<EnemySpawner>("EnemySpawner").isWave = true;
         Engine.Run(8.1f);
-        Assert.Equal(4, Object.FindObjectsOfType<BaseEnemy>().Length);
+        Assert.Equal(3, Object.FindObjectsOfType<BaseEnemy>().Length);
         Engine.Run(16f);
-        Assert.Equal(4, Object.FindObjectsOfType<BaseEnemy>().Length);
+        Assert.Equal(6, Object.FindObjectsOfType<BaseEnemy>().Length);
     }
 
     [Fact]
