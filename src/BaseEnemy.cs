@@ -19,7 +19,7 @@ public class BaseEnemy : Character
     private float extraSpeed = 3f; //Determina se o inimio ficara 'RUNNING' no player
 
     //Variaveis que determinam o aumendo do inimigo a cada evento
-    [SerializeField] private float moveIncrease = 5f; // a cada X eventos
+    [SerializeField] private int moveIncrease = 5; // a cada X eventos
     [SerializeField] private int healthIncrease = 2; // a cada X eventos
     [SerializeField] private float randomSpeed = 0.4f; //Determina a margem do random do movimento do inimigo apos o aumento de velocidade
 

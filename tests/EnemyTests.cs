@@ -148,10 +148,11 @@ public class EnemyTests
         Assert.Equal(player.maxSpecial, player.special);
         Assert.Equal(1, World.Get<int>(events, "enemyCount"));
 
-        events.eventsCount = 4;
-        BaseEnemy later = World.Spawn<BaseEnemy>(new Vector3(0, 0, 20));
+        events.eventsCount = 7;
+        BaseEnemy later = World.Spawn<BaseEnemy>(new Vector3(0, 0, 20)).Set("randomSpeed", 0f);
+        float speed = later.moveSpeed;
         Engine.Frame();
-        Assert.Equal((4, 4), (later.maxHealth, later.health));
+        Assert.Equal((5, 5, speed + 1f), (later.maxHealth, later.health, later.moveSpeed));
     }
 
     [Fact]
