@@ -78,13 +78,13 @@ public class GameplayCanvas : MonoBehaviour
     }
 
     /// <summary>
-    /// The count goes up on every call, and an icon is filled only while it is below the number of
-    /// slots, so the last slot stays empty.
+    /// The count goes up on every call, and an icon is filled only while the count is within the
+    /// number of slots, so the last slot fills too.
     /// </summary>
     public void PowerUpPutImage(Sprite powerUpSprite)
     {
         powerUpCount++;
-        if(powerUpCount < powerupImages.Length)
+        if(powerUpCount <= powerupImages.Length)
         {
             powerupImages[powerUpCount-1].SetActive(true);
             powerupImages[powerUpCount - 1].GetComponent<Image>().sprite = powerUpSprite;

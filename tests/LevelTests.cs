@@ -161,6 +161,7 @@ public class LevelTests
         Assert.Equal(0.07f, PlayerStats.instance.dropChance, 4);
         GameObject[] icons = World.Get<GameObject[]>(World.Find<GameplayCanvas>("GameplayCanvas"), "powerupImages");
         Assert.Equal("IncreaseSpeed", icons[0].GetComponent<Image>().sprite.name);
+        Assert.True(icons[5].activeSelf);
 
         player.GunChange();
         Assert.True(Engine.Find("FourGuns").activeSelf);
