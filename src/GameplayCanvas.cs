@@ -57,9 +57,8 @@ public class GameplayCanvas : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Runs through index health, so it spins one icon beyond the remaining ones and needs an
-        // icon for that index.
-        for(int i=0; i<= player.health; i++)
+        // Spins only the icons of the health left.
+        for(int i=0; i< player.health; i++)
         {
             healthSprites[i].rectTransform.Rotate(0,0,rotationSpeed[i] * Time.deltaTime);
         }

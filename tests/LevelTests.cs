@@ -162,6 +162,12 @@ public class LevelTests
         GameObject[] icons = World.Get<GameObject[]>(World.Find<GameplayCanvas>("GameplayCanvas"), "powerupImages");
         Assert.Equal("IncreaseSpeed", icons[0].GetComponent<Image>().sprite.name);
         Assert.True(icons[5].activeSelf);
+        player.maxHealth = player.health = 12;
+        canvas.SetActive(true);
+        canvas.GetComponent<PowerUpCanvas>().PlacePowerUps();
+        Object.FindObjectOfType<PowerUpButtons>().IncreaseHealth();
+        Engine.Frame();
+        Assert.Equal(13, player.health);
 
         player.GunChange();
         Assert.True(Engine.Find("FourGuns").activeSelf);
