@@ -165,10 +165,9 @@ public class CrownBoss : BaseEnemy
         // frame.
         if (summonCount >= summonsToEnd) //Finaliza o estado de invocação e retorna ao status de SHOOTING
         {
-            // stateTimer is not reset here, so a long summon can send Shooting straight into
-            // another roll.
             summonCount = 0;
             currentState = CrownState.Shooting;
+            stateTimer = 0f;
         }
     }
     #endregion

@@ -134,6 +134,7 @@ public class BossTests
         Engine.Run(1.1f);
         Assert.Equal(3, Object.FindObjectsOfType<BaseEnemy>().Length);
         Assert.All(Object.FindObjectsOfType<BaseEnemy>(), e => Assert.True(e == crown || e.isSpawn));
+        Assert.InRange(World.Get<float>(crown, "stateTimer"), 0f, 0.2f);
         crown.Set("currentState", CrownState.Explosion);
         Engine.Run(1.1f);
         Assert.Equal(6, Object.FindObjectsOfType<Explosions>().Length);
