@@ -87,10 +87,6 @@ public class PlayerStats : MonoBehaviour
 
         player.shootCooldown = playerFireSpeed;
 
-        player.specialSlider[1] = specialSliders;
-
-        player.specialIcon = specialIcon;
-
         // Clears the flag so the same stats are not applied twice.
         transferStats = false;
 

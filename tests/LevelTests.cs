@@ -201,6 +201,9 @@ public class LevelTests
         Assert.Equal((12f, 8, 8, 3, 2), (next.moveSpeed, next.maxHealth, next.health, next.gunNumb, next.piercingBullet));
         Assert.True(Engine.Find("FourGuns").activeSelf);
         Assert.Equal("music2", AudioController.instance.bgAudioSource.clip.name);
+        next.RecoverSpecial();
+        Assert.True(Engine.Find("SpecialReady").activeSelf);
+        Assert.Equal(next.special, Engine.Find("SpecialBarPlayer").GetComponent<Slider>().value);
 
         PlayerStats stats = PlayerStats.instance;
         World.Find<UIButtons>("WinScreen").ReturnButton();
