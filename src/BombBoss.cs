@@ -50,9 +50,7 @@ public class BombBoss : BaseEnemy
             //Caso esteja proximo de mais, executa a movimentação OPOSTA ao player
             if(distance < range - 2)
             {
-                // The direction is not normalised here, so the retreat speed grows with distance,
-                // for example 3 times faster at 3 metres than at 1.
-                myRB.velocity = direction * moveSpeed * -1 * speedFactor;
+                myRB.velocity = direction.normalized * moveSpeed * -1 * speedFactor;
             }
             else
             {

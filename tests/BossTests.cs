@@ -45,6 +45,7 @@ public class BossTests
         boss.transform.position = new Vector3(0, 0, 5);
         Engine.Frame();
         Assert.True(boss.myRB.velocity.z > 0f);
+        Assert.Equal(boss.moveSpeed, boss.myRB.velocity.magnitude, 3);
         boss.transform.position = new Vector3(0, 0, 9);
         Engine.Frame();
         Assert.True(boss.myRB.velocity == boss.transform.right * boss.moveSpeed);
