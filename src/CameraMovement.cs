@@ -8,6 +8,7 @@ public class CameraMovement : MonoBehaviour
     [SerializeField] float eventOffset = 18f;
     [SerializeField] float initialOffset;
     [SerializeField] bool isBossCamera;
+    bool wasEventing;
 
     //event manager handle
     [SerializeField] EventsManager eventsManager;
@@ -24,7 +25,8 @@ public class CameraMovement : MonoBehaviour
 
     /// <summary>
     /// Follows the player on x and z at height cameraOffset. A boss camera keeps the offset other
-    /// scripts set on it, such as 25 on the mage boss's defeat, except while an event runs.
+    /// scripts set on it, such as 25 on the mage boss's defeat, except while an event runs, and
+    /// goes back to it when the event ends.
     /// </summary>
     void FixedUpdate()
     {
@@ -38,14 +40,16 @@ public class CameraMovement : MonoBehaviour
         // check if event is happening and apply related offset to camera
         if (eventsManager.isEventing)
         {
+            if (isBossCamera && !wasEventing) initialOffset = cameraOffset;
             cameraOffset = eventOffset;
         }
         else
         {
-            if(!isBossCamera)
+            if(!isBossCamera || wasEventing)
             {
                 cameraOffset = initialOffset;
             }
         }
+        wasEventing = eventsManager.isEventing;
     }
 }
