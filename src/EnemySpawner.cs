@@ -106,6 +106,10 @@ public class EnemySpawner : MonoBehaviour
                 int randNum = Random.Range(0, Mathf.Clamp(limit, 3, enemyPrefab.Length));
                 Vector3 spawnPos = new Vector3(player.gameObject.transform.position.x + spawnRangeX * spawnAbs, player.gameObject.transform.position.y, player.gameObject.transform.position.z + Random.Range(-spawnRangeZ, spawnRangeZ));
                 GameObject newEnemy = Instantiate(enemyPrefab[randNum], spawnPos, Quaternion.identity);
+                if (eventsManager.isEventing)
+                {
+                    newEnemy.GetComponent<BaseEnemy>().isEvent = true;
+                }
                 contador++;
             }            
         }
