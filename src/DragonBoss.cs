@@ -142,11 +142,11 @@ public class DragonBoss : BaseEnemy
         // 350 degrees into -10 so the check works across the wrap.
         if (Mathf.DeltaAngle(0f, gun.transform.eulerAngles.y) > switchAngle)
         {
-            rotateSpeed = -rotateSpeed;
+            rotateSpeed = -Mathf.Abs(rotateSpeed);
         }
         else if (Mathf.DeltaAngle(0f, gun.transform.eulerAngles.y) < -switchAngle)
         {
-            rotateSpeed = -rotateSpeed;
+            rotateSpeed = Mathf.Abs(rotateSpeed);
         }
         // The rotation is in world space, so the sweep stays horizontal even if the boss is
         // tilted.
