@@ -5,11 +5,12 @@ public class ObjectivePointer : MonoBehaviour
     public Transform objective;
 
     /// <summary>
-    /// Points at the TerrainEvents object and looks it up again if that object is destroyed.
+    /// Points at the TerrainEvents object and looks it up again each frame while there is none,
+    /// as when that object is destroyed.
     /// </summary>
     private void OnEnable()
     {
-        objective = FindObjectOfType<TerrainEvents>().gameObject.transform;
+        objective = FindObjectOfType<TerrainEvents>()?.gameObject.transform;
     }
 
     // Update is called once per frame
@@ -21,7 +22,7 @@ public class ObjectivePointer : MonoBehaviour
         }
         else
         {
-            objective = FindObjectOfType<TerrainEvents>().gameObject.transform;
+            objective = FindObjectOfType<TerrainEvents>()?.gameObject.transform;
         }
     }
 }
