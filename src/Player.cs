@@ -45,7 +45,7 @@ public class Player : Character
     private void Start()
     {
         myRB = GetComponent<Rigidbody>();
-        specialType = SpecialSingleton.instance.SetSpecialType();
+        specialType = SpecialSingleton.instance.GetSpecialType();
         //Proxima fase ou reinicio: aplica os status guardados; senão guarda os do inicio da fase
         if (PlayerStats.instance.transferStats)
         {

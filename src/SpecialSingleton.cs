@@ -24,7 +24,7 @@ public class SpecialSingleton : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
-    public SpecialType SetSpecialType()
+    public SpecialType GetSpecialType()
     {
         return specialType;
     }
