@@ -192,8 +192,8 @@ public class MageBoss : BaseEnemy
     private void FireMeteor()
     {
         myAnimator.SetTrigger("Spell");
-        float spawnX = UnityEngine.Random.Range(-randomPlace, randomPlace);
-        float spawnZ = UnityEngine.Random.Range(-randomPlace, randomPlace);
+        float spawnX = Random.Range(-randomPlace, randomPlace);
+        float spawnZ = Random.Range(-randomPlace, randomPlace);
 
         // Lands within ±randomPlace of the player on x and z, at a fixed height of 0.2.
         Vector3 spawnPos = new Vector3(playerPos.position.x + spawnX, .2f, playerPos.position.z+ spawnZ);
@@ -285,9 +285,9 @@ public class MageBoss : BaseEnemy
     public override void TakeDamage()
     {
         
-        float randX = UnityEngine.Random.Range(-particleRange, particleRange);
-        float randZ = UnityEngine.Random.Range(-particleRange, particleRange);
-        float randY = UnityEngine.Random.Range(0, particleRange);
+        float randX = Random.Range(-particleRange, particleRange);
+        float randZ = Random.Range(-particleRange, particleRange);
+        float randY = Random.Range(0, particleRange);
         Vector3 randomPositions = new Vector3(transform.position.x + randX, transform.position.y + randY, transform.position.z + randZ);
         health--;
         Instantiate(damageParticle, randomPositions, damageParticle.transform.rotation);
