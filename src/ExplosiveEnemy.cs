@@ -31,7 +31,6 @@ public class ExplosiveEnemy : BaseEnemy
     /// </summary>
     public override void Move()
     {
-        Vector3 lookDirection = playerPos.position - transform.position;
         if(Vector3.Distance(playerPos.position, transform.position) > detonationRange)
         {
             base.Move();
