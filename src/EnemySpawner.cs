@@ -15,7 +15,7 @@ public class EnemySpawner : MonoBehaviour
     [SerializeField] float spawnRangeZ;
     float cooldownTimer;
     float cooldown;
-    int spawnAbs;
+    int spawnSide;
 
     [Header("Spawn Wave")]
     [SerializeField] int minEnemies = 3;
@@ -66,12 +66,12 @@ public class EnemySpawner : MonoBehaviour
             int limit = 3 + eventsManager.eventsCount;
             Mathf.Clamp(limit, 0, enemyPrefab.Length);
             int randNum = Random.Range(0, Mathf.Clamp(limit, 3, enemyPrefab.Length));
-            // spawnAbs is -1 or 1, placing enemies spawnRangeX to the left or right of the player.
+            // spawnSide is -1 or 1, placing enemies spawnRangeX to the left or right of the player.
             do
             {
-                spawnAbs = Random.Range(-1, 2);
-            } while (spawnAbs == 0);
-            Vector3 spawnPos = new Vector3(player.gameObject.transform.position.x + spawnRangeX * spawnAbs, player.gameObject.transform.position.y, player.gameObject.transform.position.z + Random.Range(-spawnRangeZ, spawnRangeZ));
+                spawnSide = Random.Range(-1, 2);
+            } while (spawnSide == 0);
+            Vector3 spawnPos = new Vector3(player.gameObject.transform.position.x + spawnRangeX * spawnSide, player.gameObject.transform.position.y, player.gameObject.transform.position.z + Random.Range(-spawnRangeZ, spawnRangeZ));
             GameObject newEnemy = Instantiate(enemyPrefab[randNum], spawnPos, Quaternion.identity);
 
             if (eventsManager.isEventing)
@@ -98,13 +98,13 @@ public class EnemySpawner : MonoBehaviour
             {
                 do
                 {
-                    spawnAbs = Random.Range(-1, 2);
-                } while (spawnAbs == 0);
+                    spawnSide = Random.Range(-1, 2);
+                } while (spawnSide == 0);
 
                 int limit = 3 + eventsManager.eventsCount;
                 Mathf.Clamp(limit, 0, enemyPrefab.Length);
                 int randNum = Random.Range(0, Mathf.Clamp(limit, 3, enemyPrefab.Length));
-                Vector3 spawnPos = new Vector3(player.gameObject.transform.position.x + spawnRangeX * spawnAbs, player.gameObject.transform.position.y, player.gameObject.transform.position.z + Random.Range(-spawnRangeZ, spawnRangeZ));
+                Vector3 spawnPos = new Vector3(player.gameObject.transform.position.x + spawnRangeX * spawnSide, player.gameObject.transform.position.y, player.gameObject.transform.position.z + Random.Range(-spawnRangeZ, spawnRangeZ));
                 GameObject newEnemy = Instantiate(enemyPrefab[randNum], spawnPos, Quaternion.identity);
                 if (eventsManager.isEventing)
                 {
